@@ -46,6 +46,11 @@ public partial class iab_con : MonoBehaviour
 		print(RuntimeServices.op_Addition("buy:", iab_id[id]));
 	}
 	
+	public virtual void iab_buy(string id)
+	{
+		GoogleIAB.purchaseProduct(id);
+	}
+	
 	public virtual void iab_ready(int isready)
 	{
 		GoogleIAB.queryInventory(iab_id);

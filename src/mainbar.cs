@@ -312,6 +312,44 @@ public partial class mainbar : MonoBehaviour {
 			ship_id = PlayerPrefs.GetInt("ship_id");
 	}
 
+	public virtual void refresh_ship () {
+		ship_info ship = ship_data.dx[ship_id];
+		int speed_level = PlayerPrefs.GetInt("shiplv" + ship_id + "speed");
+		int armor_level = PlayerPrefs.GetInt("shiplv" + ship_id + "armor");
+		int damage_level = PlayerPrefs.GetInt("shiplv" + ship_id + "damage");
+		int reload_level = PlayerPrefs.GetInt("shiplv" + ship_id + "reload");
+		money_uilabel.text = PlayerPrefs.GetInt("money").ToString();
+		ship_name_uilabel.text = ship.ship_name;
+		ship_speed_uilabel.text = (ship.ship_speed + speed_level*ship.ship_speed*0.07f).ToString("f1");
+		ship_armor_uilabel.text = (ship.ship_armor + armor_level*ship.ship_armor*0.07f).ToString("f1");
+		ship_damage_uilabel.text = (ship.ship_damage + damage_level*ship.ship_damage*0.07f).ToString("f1");
+		ship_reload_uilabel.text = (ship.ship_reload - reload_level*ship.ship_reload*0.07f).ToString("f1");
+		speed_level_uilabel.text = speed_level.ToString();
+		armor_level_uilabel.text = armor_level.ToString();
+		damage_level_uilabel.text = damage_level.ToString();
+		reload_level_uilabel.text = reload_level.ToString();
+		speed_price_uilabel.text = ((int)(ship.ship_price*0.075f*(speed_level+1))).ToString();
+		armor_price_uilabel.text = ((int)(ship.ship_price*0.075f*(armor_level+1))).ToString();
+		damage_price_uilabel.text = ((int)(ship.ship_price*0.075f*(damage_level+1))).ToString();
+		reload_price_uilabel.text = ((int)(ship.ship_price*0.075f*(reload_level+1))).ToString();
+		ship_price_uilabel.text = ship.ship_price.ToString();
+		fire_count_uilabel.text = ship.ship_fire_count.ToString();
+		missile_count_uilabel.text = ship.ship_missile_count.ToString();
+		air_count_uilabel.text = ship.ship_aircraft_count.ToString();
+		sheild_count_uilabel.text = ship.ship_sheild_count.ToString();
+		bool owned = ship_id <= PlayerPrefs.GetInt("ship_id");
+		ship_upgrade_button.SetActive(owned);
+		ship_upgrade_bar.SetActive(owned);
+		speed_button.SetActive(owned);
+		armor_button.SetActive(owned);
+		damage_button.SetActive(owned);
+		reload_button.SetActive(owned);
+		ship_lock.SetActive(!owned);
+		ship_buy_button.SetActive(!owned);
+		ship_price_bar.SetActive(!owned);
+		ship_back_button.SetActive(!owned);
+	}
+
 	public virtual void refresh_mission () {
 		mission_stage_uilabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("STAGE 0",(stage+1).ToString());
 		for (int i = 0; i < 12; i++) {
@@ -579,6 +617,14 @@ public partial class mainbar : MonoBehaviour {
 		this.refresh_ship();
 	}
 	
+	public void VideoCallback_Upgrade() {
+		PlayerPrefs.SetInt("money", PlayerPrefs.GetInt("money") + 5000);
+		this.money_uilabel.text = PlayerPrefs.GetInt("money").ToString();
+		Adunion4Unity.Instance.HiddenVideoIcon();
+		Adunion4Unity.Instance.Toast("Congratulation! Get 5000 gears !");
+		this.refresh_ship();
+	}
+
 	public void VideoCallback_First() {
 		if (AdVedioCallBack.type == AdVedioCallBack.Video.First)
 		{

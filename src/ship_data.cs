@@ -26,7 +26,7 @@ public class ship_data : MonoBehaviour
 		/// <summary>
 		/// Holds one entry per ship that can be bought.
 		/// </summary>
-		public ship_info[] ship_info;
+		public ship_info[] dx;
 
 		public ship_data()
 			{
