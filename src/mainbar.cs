@@ -116,6 +116,8 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void ui_go_rating () {
+		PlayerPrefs.SetInt("rating", 1);
+		rating_bar.SetActive(false);
 	}
 
 	public virtual void ui_no_rating () {
@@ -310,6 +312,7 @@ public partial class mainbar : MonoBehaviour {
 	public virtual void ui_ship_back () {
 		if (ship_id > PlayerPrefs.GetInt("ship_id"))
 			ship_id = PlayerPrefs.GetInt("ship_id");
+		refresh_ship();
 	}
 
 	public virtual void refresh_ship () {

@@ -26,11 +26,11 @@ public abstract class game_test : IDisposable
         lduniad.not_first_lunch = false;
     }
 
-    /// <summary>Starts the host at logo on prefs of "key type value" lines, then loads the scene
-    /// (logo when none is named) and runs its first frame.</summary>
+    /// <summary>Starts the host at logo on prefs of "key type value" lines (without any, on the
+    /// prefs saved so far), then loads the scene and runs its first frame.</summary>
     protected void start(string scene, params string[] prefs_lines)
     {
-        File.WriteAllLines(prefs, prefs_lines);
+        if (prefs_lines.Length > 0) File.WriteAllLines(prefs, prefs_lines);
         game_host.start(prefs);
         if (scene != "logo") PlayerLoop.Load(scene);
         PlayerLoop.RunFrame();
