@@ -56,6 +56,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
         {
             clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
             ((UnityEngine.GameObject)clone_ammo).layer = (int)((UnityEngine.Component)this).gameObject.layer;
+            ((UnityEngine.GameObject)clone_ammo).SetActive((bool)true);
             this.ammo_rot((UnityEngine.GameObject)clone_ammo, (int)i, (int)9, (float)360);
             ammo_con = (paodan_con)((UnityEngine.GameObject)clone_ammo).GetComponent(typeof(paodan_con));
             // Damage is truncated toward zero, so 7.9 becomes 7.
@@ -81,6 +82,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
 			for(int i = 0; i < 6; i++){
 		        var clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
 		        clone_ammo.layer = (int)((UnityEngine.Component)this).gameObject.layer;
+		        clone_ammo.SetActive(true);
 		        // aa, not i, selects the slot, so the six shots of a group leave stacked on one
 		        // heading.
 		        this.ammo_rot(clone_ammo, (int)aa, (int)6, (float)360);
@@ -107,6 +109,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
 			for(int i = 0; i < 4; i++){
 		        var clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
 		        clone_ammo.layer = (int)((UnityEngine.Component)this).gameObject.layer;
+		        clone_ammo.SetActive(true);
 		        this.ammo_rot(clone_ammo, (int)aa, (int)5, (float)90);
 		        paodan_con paodan_con = (paodan_con)clone_ammo.GetComponent(typeof(paodan_con));
 		        paodan_con.damage = (int)((float)damage_in);
@@ -131,6 +134,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
         {
 				var clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
 				clone_ammo.layer = (int)((UnityEngine.Component)this).gameObject.layer;
+				clone_ammo.SetActive(true);
 				this.ammo_rot(clone_ammo, (int)i, (int)30, (float)180);
 				paodan_con paodan_con = (paodan_con)clone_ammo.GetComponent(typeof(paodan_con));
 				paodan_con.damage = (int)((float)damage_in);
@@ -156,6 +160,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
             // whole units, including vertically, even though the facing itself is flat.
             clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position + new UnityEngine.Vector3((float)UnityEngine.Random.Range(-30, 30), (float)UnityEngine.Random.Range(-30, 30), (float)UnityEngine.Random.Range(-30, 30)), (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
             ((UnityEngine.GameObject)clone_ammo).layer = (int)((UnityEngine.Component)this).gameObject.layer;
+            ((UnityEngine.GameObject)clone_ammo).SetActive((bool)true);
             ammo_con = (paodan_con)((UnityEngine.GameObject)clone_ammo).GetComponent(typeof(paodan_con));
             ammo_con.damage = (int)((float)damage_in);
             ammo_con.speed = (float)speed_in;
@@ -175,6 +180,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
 		
 		var clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
 		clone_ammo.layer = (int)((UnityEngine.Component)this).gameObject.layer;
+		clone_ammo.SetActive(true);
 		paodan_con paodan_con = (paodan_con)clone_ammo.GetComponent(typeof(paodan_con));
 		paodan_con.damage = (int)((float)damage_in);
 		paodan_con.speed = (float)speed_in;
@@ -197,6 +203,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
         ((UnityEngine.Component)this.transform).forward = flat_forward;
         clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
         ((UnityEngine.GameObject)clone_ammo).layer = (int)((UnityEngine.Component)this).gameObject.layer;
+        ((UnityEngine.GameObject)clone_ammo).SetActive((bool)true);
         ammo_con = (paodan_con)((UnityEngine.GameObject)clone_ammo).GetComponent(typeof(paodan_con));
         ammo_con.damage = (int)((float)damage_in);
         ammo_con.speed = (float)speed_in;
@@ -216,6 +223,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
 			for(int i = 0; i < 6; i++){
 				var clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
 				clone_ammo.layer = (int)((UnityEngine.Component)this).gameObject.layer;
+				clone_ammo.SetActive(true);
 				this.ammo_rot(clone_ammo, (int)aa, (int)6, (float)360);
 				paodan_con paodan_con = (paodan_con)clone_ammo.GetComponent(typeof(paodan_con));
 				paodan_con.damage = (int)((float)damage_in);
@@ -237,6 +245,7 @@ public class weapon_con : UnityEngine.MonoBehaviour
         ((UnityEngine.Component)this.transform).forward = flat_forward;
         clone_ammo = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.ammo_type_all[(int)ammo_type], (UnityEngine.Vector3)((UnityEngine.Component)this.transform).position, (UnityEngine.Quaternion)((UnityEngine.Component)this.transform).rotation);
         ((UnityEngine.GameObject)clone_ammo).layer = (int)((UnityEngine.Component)this).gameObject.layer;
+        ((UnityEngine.GameObject)clone_ammo).SetActive((bool)true);
         ammo_con = (paodan_con)((UnityEngine.GameObject)clone_ammo).GetComponent(typeof(paodan_con));
         ammo_con.damage = (int)((float)damage_in);
         ammo_con.speed = (float)speed_in;
