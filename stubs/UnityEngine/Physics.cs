@@ -57,16 +57,17 @@ namespace UnityEngine
 
         internal static void Clear() => touching.Clear();
 
-        static List<Collider> colliders() =>
-            PlayerLoop.scene.SelectMany(o => o.components).OfType<Collider>().Where(c => c.live).ToList();
+        static List<Collider> colliders(IEnumerable<GameObject> objects) =>
+            objects.SelectMany(o => o.components).OfType<Collider>().Where(c => c.live).ToList();
 
         /// <summary>Moves the rigid bodies, then calls OnTriggerEnter on both sides of each pair of
-        /// colliders that begin to overlap.</summary>
-        internal static void step()
+        /// colliders that begin to overlap. Only the objects that were in the scene when the frame
+        /// began take part: as in Unity, an object is started before it meets the physics.</summary>
+        internal static void step(List<GameObject> objects)
         {
-            foreach (var body in PlayerLoop.scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody>().ToList())
+            foreach (var body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Rigidbody>().ToList())
                 body.move();
-            var all = colliders();
+            var all = colliders(objects);
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
@@ -103,7 +104,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float best = maxDistance;
-            foreach (var c in colliders())
+            foreach (var c in colliders(PlayerLoop.scene))
             {
                 Vector3 to = c.transform.position - ray.origin;
                 float r = c.world_radius, along = Vector3.Dot(to, ray.direction);

@@ -108,7 +108,7 @@ namespace UnityEngine
                 else if (Time.time >= invoke.next - 1e-4f) { invoke.next += invoke.rate; call(invoke.owner, invoke.method, null); }
             }
             each_running(behaviours, "LateUpdate");
-            Physics.step();
+            Physics.step(objects);
             foreach (var d in doomed.ToList())
                 if (Time.time >= d.time - 1e-4f) { doomed.Remove(d); destroy_tree(d.target); }
             Input.Clear();
