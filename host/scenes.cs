@@ -24,7 +24,11 @@ public static class scenes
     static GameObject obj(string name, GameObject parent = null, bool active = true)
     {
         var o = new GameObject(name);
-        if (parent) o.transform.parent = parent.transform;
+        if (parent)
+        {
+            o.transform.parent = parent.transform;
+            o.transform.localPosition = Vector3.zero;
+        }
         o.SetActive(active);
         return o;
     }
