@@ -17,6 +17,7 @@ public abstract class game_test : IDisposable
     protected game_test()
     {
         Console.SetOut(output);
+        UnityEngine.Random.InitState(1);
         ingame.is_mission = false;
         ingame.cur_stage = ingame.cur_mission = ingame.player_ship_id = 0;
         loading.showad = false;
