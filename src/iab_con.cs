@@ -35,6 +35,11 @@ public partial class iab_con : MonoBehaviour
 	{
 		iab_button.SetActive(true);
 		iapisready = false;
+		GoogleIAB.BillingSupportedEvent += iab_ready;
+		GoogleIAB.BillingNotSupportedEvent += can_not_pay;
+		GoogleIAB.QueryInventorySucceededEvent += iab_paid_list_com;
+		GoogleIAB.QueryInventoryFailedEvent += iab_paid_list_failed;
+		GoogleIAB.PurchaseSucceededEvent += iab_com;
 		GoogleIAB.init(product_key);
 		refresh_iab_button();
 		paid_iab = new UnityScript.Lang.Array();
