@@ -75,6 +75,8 @@ public class lduniad : MonoBehaviour {
         // start_time anchors the startup delay that check_show_ad measures.
         start_time = Time.time;
         showed = false;
+        if (!not_first_lunch)
+            StartCoroutine(mark_lunch());
         uicamera = FindObjectOfType<UICamera>();
 
         ad_tex = null;
@@ -308,9 +310,18 @@ public class lduniad : MonoBehaviour {
     }
     public virtual void show_ad()
     {
+        showed = true;
+        in_show = true;
+        if (uicamera)
+            uicamera.enabled = false;
+        ad_plane.SetActive(true);
+        ad_plane.GetComponent<Renderer>().material.mainTexture = ad_tex;
+        showed_ad_id = showed_ad_id.Concat(new[] { cur_ad_id }).ToArray();
     }
     public new virtual void open_ad()
     {
+        Application.OpenURL(ad_info_cache.ad_info[cur_ad_id].url);
+        close_ad();
     }
     /// <summary>
     /// Enables the UICamera if one was found at start, clears in_show so Update stops routing
