@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Android plug-ins: GoogleIAB, Google Play billing, and AdMobAndroid, the
 // AdMob banner and interstitial ads. Billing answers unpaid: nothing is granted. Its answers are
-// raised as C# events for the game to subscribe to.
+// raised as C# events for the game to subscribe to, on the frame after the call, as the store's
+// answers come.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,11 +61,11 @@ namespace Prime31
         }
 
         /// <summary>Answers each subscriber but those whose object is destroyed.</summary>
-        static void raise(Delegate handlers, params object[] args)
+        static void raise(Delegate handlers, params object[] args) => PlayerLoop.answer_later(() =>
         {
             foreach (var handler in handlers?.GetInvocationList() ?? new Delegate[0])
                 if (!(handler.Target is UnityEngine.Object o) || o) handler.DynamicInvoke(args);
-        }
+        });
     }
 
     public static class AdMobAndroid

@@ -70,6 +70,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             doomed.Clear();
+            answers.Clear();
             Physics.Clear();
         }
 
@@ -81,6 +82,11 @@ namespace UnityEngine
         }
 
         internal static void load_level(string name) => pending_level = name;
+
+        static readonly List<Action> answers = new List<Action>();
+
+        /// <summary>An outside service's answer, which the game hears on the next frame.</summary>
+        internal static void answer_later(Action answer) => answers.Add(answer);
 
         public static void RunFrame()
         {
@@ -106,6 +112,12 @@ namespace UnityEngine
             {
                 if (!alive(invoke.owner)) invokes.Remove(invoke);
                 else if (Time.time >= invoke.next - 1e-4f) { invoke.next += invoke.rate; call(invoke.owner, invoke.method, null); }
+            }
+            foreach (var answer in answers.ToList())
+            {
+                answers.Remove(answer);
+                try { answer(); }
+                catch (Exception e) { report(e.GetBaseException(), answer.Method); }
             }
             each_running(behaviours, "LateUpdate");
             Physics.step(objects);
