@@ -50,7 +50,7 @@ public abstract class game_test : IDisposable
 
     protected static string label(string name) => obj(name).GetComponent<UILabel>().text;
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         Console.SetOut(console);
         File.Delete(prefs);
