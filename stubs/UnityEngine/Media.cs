@@ -48,7 +48,7 @@ namespace UnityEngine
         public float startWidth, endWidth, time;
     }
 
-    public enum LightShadows { None, Hard, Soft }
+    public enum LightShadows { None, Hard }
 
     public class Light : Behaviour
     {
@@ -75,15 +75,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1;
-        public bool isPlaying;
         /// <summary>Every clip that PlayClipAtPoint played, with its volume.</summary>
         public static readonly List<(AudioClip clip, float volume)> Played = new List<(AudioClip, float)>();
 
-        public void Play()
-        {
-            isPlaying = true;
-            PlayerLoop.Log("play " + gameObject.name);
-        }
+        public void Play() => PlayerLoop.Log("play " + gameObject.name);
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {

@@ -55,7 +55,6 @@ namespace UnityEngine
         public Transform transform;
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
-        internal bool prefab;
 
         public GameObject(string name)
         {
@@ -265,8 +264,6 @@ namespace UnityEngine
         public int childCount => children.Count;
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-
-        internal IEnumerable<Transform> child_list => children;
 
         public Vector3 lossyScale => parent_transform == null ? localScale : Vector3.Scale(parent_transform.lossyScale, localScale);
 

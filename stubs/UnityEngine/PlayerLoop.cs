@@ -41,7 +41,6 @@ namespace UnityEngine
         /// updated, and Instantiate copies it into the scene.</summary>
         public static GameObject MakePrefab(GameObject root)
         {
-            root.prefab = true;
             scene.Remove(root);
             foreach (Transform child in root.transform) MakePrefab(child.gameObject);
             return root;
@@ -219,7 +218,7 @@ namespace UnityEngine
         public static void Log(object message) => PlayerLoop.Log(message?.ToString() ?? "Null");
     }
 
-    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, WindowsWebPlayer, OSXPlayer, Android, IPhonePlayer, LinuxPlayer }
+    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, WindowsWebPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
