@@ -30,7 +30,7 @@ public static class game_host
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         PlayerPrefs.Open(prefs);
         PlayerLoop.Reset();
-        PlayerLoop.LevelBuilder = scenes.build;
+        PlayerLoop.LevelBuilder = game_scenes.build;
         PlayerLoop.Load("logo");
     }
 

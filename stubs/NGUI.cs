@@ -25,18 +25,9 @@ public class UISprite : MonoBehaviour
 
 public class UITweener : MonoBehaviour
 {
-    /// <summary>True once played forward, false once played in reverse.</summary>
-    public bool forward;
+    public void PlayForward() => PlayerLoop.Log($"tween {gameObject.name} forward");
 
-    public void PlayForward() => play(true);
-
-    public void PlayReverse() => play(false);
-
-    void play(bool direction)
-    {
-        forward = direction;
-        PlayerLoop.Log($"tween {gameObject.name} {(direction ? "forward" : "reverse")}");
-    }
+    public void PlayReverse() => PlayerLoop.Log($"tween {gameObject.name} reverse");
 }
 
 public class TweenPosition : UITweener

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
-public static class scenes
+public static class game_scenes
 {
     public static void build(string name)
     {
