@@ -85,7 +85,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() where T : Component =>
             active_tree().SelectMany(o => o.components).OfType<T>().FirstOrDefault();
 
-        IEnumerable<GameObject> active_tree()
+        internal IEnumerable<GameObject> active_tree()
         {
             if (!activeInHierarchy) yield break;
             yield return this;
@@ -171,18 +171,8 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            var found = new List<Component>();
-            void collect(GameObject o)
-            {
-                if (!o.activeInHierarchy) return;
-                found.AddRange(o.components.Where(type.IsInstanceOfType));
-                foreach (Transform child in o.transform) collect(child.gameObject);
-            }
-            collect(gameObject);
-            return found.ToArray();
-        }
+        public Component[] GetComponentsInChildren(Type type) =>
+            gameObject.active_tree().SelectMany(o => o.components).Where(type.IsInstanceOfType).ToArray();
 
         internal virtual Component clone() => (Component)MemberwiseClone();
     }
