@@ -45,6 +45,15 @@ public partial class iab_con : MonoBehaviour
 		paid_iab = new UnityScript.Lang.Array();
 	}
 	
+	public virtual void OnDestroy()
+	{
+		GoogleIAB.BillingSupportedEvent -= iab_ready;
+		GoogleIAB.BillingNotSupportedEvent -= can_not_pay;
+		GoogleIAB.QueryInventorySucceededEvent -= iab_paid_list_com;
+		GoogleIAB.QueryInventoryFailedEvent -= iab_paid_list_failed;
+		GoogleIAB.PurchaseSucceededEvent -= iab_com;
+	}
+	
 	public virtual void ui_do_iap(int id)
 	{
 		iab_buy(iab_id[id]);

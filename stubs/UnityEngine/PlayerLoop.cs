@@ -64,7 +64,7 @@ namespace UnityEngine
 
         static void unload()
         {
-            foreach (var o in scene) { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); }
+            foreach (var o in scene.ToList()) destroy_object(o);
             scene.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -195,9 +195,18 @@ namespace UnityEngine
         {
             if (!target) return;
             foreach (Transform child in target.transform) destroy_tree(child.gameObject);
+            destroy_object(target);
+            scene.Remove(target);
+        }
+
+        /// <summary>As Unity does, sends OnDestroy to each behaviour that has been awake, then
+        /// destroys the object and its components.</summary>
+        static void destroy_object(GameObject target)
+        {
+            foreach (var b in target.components.OfType<MonoBehaviour>().Where(b => b.main_done && !b.destroyed).ToList())
+                message(b, "OnDestroy");
             target.destroyed = true;
             target.components.ForEach(c => c.destroyed = true);
-            scene.Remove(target);
         }
     }
 
