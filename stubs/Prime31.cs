@@ -60,12 +60,8 @@ namespace Prime31
             PlayerLoop.Log("consume " + sku);
         }
 
-        /// <summary>Answers each subscriber but those whose object is destroyed.</summary>
-        static void raise(Delegate handlers, params object[] args) => PlayerLoop.answer_later(() =>
-        {
-            foreach (var handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                if (!(handler.Target is UnityEngine.Object o) || o) handler.DynamicInvoke(args);
-        });
+        /// <summary>Answers every subscriber, as a C# event does.</summary>
+        static void raise(Delegate handlers, params object[] args) => PlayerLoop.answer_later(() => handlers?.DynamicInvoke(args));
     }
 
     public static class AdMobAndroid

@@ -28,6 +28,9 @@ public class shop_test : game_test
             run("wait 0.1");
             Assert.Contains("one_2499", GoogleIAB.Consumed);
             Assert.Equal(250100, money);
+            run("click ui_do_iap_0", "wait 0.1");
+            Assert.Equal(260100, money);
+            Assert.DoesNotContain("error:", text);
         }
         finally
         {
