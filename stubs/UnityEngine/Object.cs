@@ -51,17 +51,24 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         public string tag = "Untagged";
-        public int layer;
-        public Transform transform;
+        int layer_value;
+        readonly Transform own_transform;
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
 
         public GameObject(string name)
         {
             this.name = name;
-            transform = AddComponent<Transform>();
+            own_transform = AddComponent<Transform>();
             PlayerLoop.scene.Add(this);
         }
+
+        /// <summary>As in Unity, the layer and transform of a destroyed object throw.</summary>
+        public int layer { get => live().layer_value; set => live().layer_value = value; }
+
+        public Transform transform => live().own_transform;
+
+        GameObject live() => destroyed ? throw new MissingReferenceException($"{name} has been destroyed") : this;
 
         public bool activeSelf => active;
 
@@ -155,6 +162,11 @@ namespace UnityEngine
                     }
                 }
         }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Component : Object

@@ -195,6 +195,7 @@ namespace UnityEngine
         {
             if (!target) return;
             foreach (Transform child in target.transform) destroy_tree(child.gameObject);
+            target.transform.parent = null;
             destroy_object(target);
             scene.Remove(target);
         }
