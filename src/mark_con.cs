@@ -17,8 +17,8 @@ public class mark_con : MonoBehaviour
   public Vector3 view_pos;
   public virtual void Start()
   {
-    // Pool sizes cap what can be shown: more than 20 visible aircraft of one side overruns the
-    // index in Update.
+    // Pool sizes cap what can be shown: past 20 visible aircraft of one side, the rest get no
+    // marker.
     enemy_mark_all = new GameObject[20];
     enemy_air_mark_all = new GameObject[20];
     player_air_mark_all = new GameObject[20];
@@ -83,7 +83,7 @@ public class mark_con : MonoBehaviour
     // markIndex never advances, so this pass only ever moves the first marker; the slot loop below
     // sets every marker by its ship index.
     for (; shipIndex < all_ship.Length; shipIndex++)
-      if (all_ship[shipIndex].layer == 9)
+      if (all_ship[shipIndex] && all_ship[shipIndex].layer == 9)
       {
         view_pos = GetComponent<Camera>().WorldToViewportPoint(all_ship[shipIndex].transform.position);
         // A viewport z above 1 means the unit is in front of the camera and over one unit away;
@@ -105,7 +105,7 @@ public class mark_con : MonoBehaviour
     markSlot = default(int);
     for (; markSlot < enemy_mark_all.Length; markSlot++)
       if (markSlot < all_ship.Length)
-        if (all_ship[markSlot].layer == 9)
+        if (all_ship[markSlot] && all_ship[markSlot].layer == 9)
         {
           view_pos = GetComponent<Camera>().WorldToViewportPoint(all_ship[markSlot].transform.position);
           if (!(view_pos.z <= 1))
@@ -130,16 +130,21 @@ public class mark_con : MonoBehaviour
     for (airCount = airs.Length; airIndex < airCount; airIndex++)
     {
       air = airs[airIndex];
+      // A unit destroyed since the last refresh is skipped.
+      if (!air)
+        continue;
       view_pos = GetComponent<Camera>().WorldToViewportPoint(air.transform.position);
       if (!(view_pos.z <= 1))
         if (air.layer == 8)
         {
-          player_air_mark_all[b].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x, view_pos.y, 0.35f));
+          if (b < player_air_mark_all.Length)
+            player_air_mark_all[b].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x, view_pos.y, 0.35f));
           b++;
         }
         else
         {
-          enemy_air_mark_all[c].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x, view_pos.y, 0.35f));
+          if (c < enemy_air_mark_all.Length)
+            enemy_air_mark_all[c].transform.position = GetComponent<Camera>().ViewportToWorldPoint(new Vector3(view_pos.x, view_pos.y, 0.35f));
           c++;
         }
     }

@@ -332,6 +332,15 @@ public class battle_test : game_test
         Assert.Contains(marks.enemy_mark_all, m => m.transform.localPosition != Vector3.zero);
         Assert.Equal(2, marks.b);
         Assert.Equal(2, marks.player_air_mark_all.Count(m => m.transform.localPosition != Vector3.zero));
+
+        find<ship_born>().dead_ship();
+        var plane = GameObject.FindGameObjectsWithTag("air")[0];
+        for (int i = 0; i < 20; i++) Object.Instantiate(plane, plane.transform.position, plane.transform.rotation);
+        run("wait 0.1");
+        Assert.All(marks.enemy_mark_all, m => Assert.Equal(Vector3.zero, m.transform.localPosition));
+        run("wait 0.5");
+        Assert.Equal(22, marks.b);
+        Assert.DoesNotContain("in mark_con", text);
     }
 
     [Fact]
