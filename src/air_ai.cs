@@ -273,7 +273,7 @@ public class air_ai : MonoBehaviour {
     {
         explosion_manager.do_smoke_trail_small(3, transform.position);
         // Disabling the collider stops OnTriggerEnter hits, and the "dead" tag replaces the tag
-        // reborn later restores as "air".
+        // "air"; reborn later restores both.
         GetComponent<Collider>().enabled = false;
         gameObject.tag = "dead";
         if (!in_reborn)
@@ -281,14 +281,15 @@ public class air_ai : MonoBehaviour {
     }
     /// <summary>
     /// After 5 s it moves to mother's position with a random heading and full hp; Update resumes
-    /// flying on the next frame because cur_hp is above 0.
+    /// flying on the next frame because cur_hp is above 0. A plane whose mother is gone stays down.
     /// </summary>
     public virtual IEnumerator reborn()
     {
         in_reborn = true;
         yield return new WaitForSeconds(5);
-        if (in_reborn)
+        if (in_reborn && mother)
         {
+            GetComponent<Collider>().enabled = true;
             gameObject.tag = "air";
             transform.position = mother.transform.position;
             transform.eulerAngles = new Vector3(0, Random.value * 180, 0);

@@ -253,6 +253,9 @@ public class battle_test : game_test
         run("wait 5");
         Assert.Equal(("air", 70f), (air.tag, air.cur_hp));
         Assert.True(Vector3.Distance(air.transform.position, player.transform.position) < 2);
+        shell_at(air.transform.position, 9, 10);
+        run("wait 0.1");
+        Assert.Equal(60, air.cur_hp);
 
         air.mother = null;
         air.ai();
