@@ -133,7 +133,8 @@ public class cam_con : MonoBehaviour
 
                 // Negated because the vector points from finger back to origin; screen y maps to
                 // world z.
-                move_dir = -new Vector3(move_dir2d.x,0,move_dir2d.y);
+                // Once the steering finger is up the ship gets no more input.
+                move_dir = move ? -new Vector3(move_dir2d.x,0,move_dir2d.y) : Vector3.zero;
             }
 			
             // Input is taken relative to camera facing, then flattened so the ship steers only on
