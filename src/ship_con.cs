@@ -258,7 +258,7 @@ public class ship_con : MonoBehaviour
 								paodan_con.damage = (int) ship_damage;
 								// With no enemies the missile gets no target.
 								if (clearAllEnemys.Length > 0)
-									if (missileIndex < (clearAllEnemys.Length - 1))
+									if (missileIndex < clearAllEnemys.Length)
 										paodan_con.target = clearAllEnemys[missileIndex];
 									else
 										paodan_con.target = clearAllEnemys[UnityEngine.Random.Range(0, clearAllEnemys.Length)];
