@@ -293,12 +293,14 @@ public class lduniad : MonoBehaviour {
         if (ad_info_cache.ad_info != null && tex_cache[cur_ad_id] == null)
         {
             WWW www = null;
+            Texture2D tex = null;
             www = new WWW(ad_info_cache.ad_info[cur_ad_id].pic);
             yield return www;
             
-	            if (string.IsNullOrEmpty(www.error) && www.texture != null && www.texture.width > 760)
+	            // Each read of www.texture makes a new texture, so it is read once.
+	            if (string.IsNullOrEmpty(www.error) && (tex = www.texture) != null && tex.width > 760)
 	            {
-		        ad_tex = www.texture;
+		        ad_tex = tex;
 		        tex_cache[cur_ad_id] = ad_tex;
 	            }
         }
