@@ -132,8 +132,7 @@ public class cam_con : MonoBehaviour
 
 
                 // Negated because the vector points from finger back to origin; screen y maps to
-                // world z.
-                // Once the steering finger is up the ship gets no more input.
+                // world z. Once the steering finger is up the ship gets no more input.
                 move_dir = move ? -new Vector3(move_dir2d.x,0,move_dir2d.y) : Vector3.zero;
             }
 			
