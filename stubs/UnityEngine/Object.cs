@@ -175,11 +175,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
 
-        // The scripts converted from UnityScript reach the transform's members through a cast to
-        // Component.
-        public Vector3 position => transform.position;
-        public Quaternion rotation => transform.rotation;
-        public Vector3 forward { get => transform.forward; set => transform.forward = value; }
         public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
         public Component GetComponent(string type) => gameObject.GetComponent(type);
 
