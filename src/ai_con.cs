@@ -42,7 +42,7 @@ public class ai_con : MonoBehaviour {
 	    	if(Random.value <= attack_chance && this.enabled)StartCoroutine(ship_con.ship_fire());
     	}else if(cam_con.ship_con)player = cam_con.ship_con.gameObject;
     }
-    public new void Update () {
+    public void Update () {
     if (player){
     	aim_dir = (player.transform.position - transform.position).normalized;
     	aim_dir.y = 0;

@@ -59,7 +59,7 @@ public class air_ai : MonoBehaviour {
     }
 
     // Update is called once per frame
-    public new void Update()
+    public void Update()
     {
         if (cur_hp > 0)
         {

@@ -320,7 +320,7 @@ public class lduniad : MonoBehaviour {
         ad_plane.GetComponent<Renderer>().material.mainTexture = ad_tex;
         showed_ad_id = showed_ad_id.Concat(new[] { cur_ad_id }).ToArray();
     }
-    public new virtual void open_ad()
+    public virtual void open_ad()
     {
         Application.OpenURL(ad_info_cache.ad_info[cur_ad_id].url);
         close_ad();
@@ -341,7 +341,7 @@ public class lduniad : MonoBehaviour {
     /// 100 units. A hit on ad_plane opens the ad, a hit on close_button closes it, and anything
     /// else is ignored; this needs a Camera on the same object and colliders on both targets.
     /// </summary>
-    public new virtual void Update()
+    public virtual void Update()
     {
         if (in_show)
         {
