@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class free_coin_con : MonoBehaviour
@@ -37,15 +35,14 @@ public class free_coin_con : MonoBehaviour
 	
 	public virtual void check_time()
 	{
-		TimeSpan timeSpan = default(TimeSpan);
-		timeSpan = DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("freetime"));
-		int num = PlayerPrefs.GetInt("nextmulti");
-		int num2 = (int) (35 + num * num * 15 - timeSpan.TotalSeconds);
-		if (num2 < 0)
+		TimeSpan timeSpan = DateTime.Now - DateTime.Parse(PlayerPrefs.GetString("freetime"));
+		int multi = PlayerPrefs.GetInt("nextmulti");
+		int wait_seconds = (int) (35 + multi * multi * 15 - timeSpan.TotalSeconds);
+		if (wait_seconds < 0)
 		{
-			num2 = 0;
+			wait_seconds = 0;
 		}
-		next_time_uilabel.text = "FREE COINS IN:" + num2 + " s";
+		next_time_uilabel.text = "FREE COINS IN:" + wait_seconds + " s";
 		free_coin_button.SetActive(true);
 		free_coin_button.GetComponentInChildren<UILabel>().text = "ADS+2000";
 		next_time_uilabel.gameObject.SetActive(false);

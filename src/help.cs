@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class help : MonoBehaviour
@@ -20,9 +17,9 @@ public class help : MonoBehaviour
 	{
 		RenderSettings.fog = false;
 		if (PlayerPrefs.GetInt("portrait") == 0)
-			iTween.CameraFadeAdd(Resources.Load<Texture2D>(Boo.Lang.Runtime.RuntimeServices.op_Addition("help", PlayerPrefs.GetInt("language").ToString())));
+			iTween.CameraFadeAdd(Resources.Load<Texture2D>("help" + PlayerPrefs.GetInt("language")));
 		else
-			iTween.CameraFadeAdd(Resources.Load<Texture2D>(Boo.Lang.Runtime.RuntimeServices.op_Addition("helpp", PlayerPrefs.GetInt("language").ToString())));
+			iTween.CameraFadeAdd(Resources.Load<Texture2D>("helpp" + PlayerPrefs.GetInt("language")));
 		if (PlayerPrefs.GetInt("music") == 1 && PlayerPrefs.GetInt("mute") != 1)
 			GameObject.Find("music_script").BroadcastMessage("Play");
 		yield return new WaitForSeconds(2);
@@ -62,15 +59,8 @@ public class help : MonoBehaviour
 	
 	public virtual void off_help()
 	{
-		GameObject[] array = help_all;
-		int num = 0;
-		int length = array.Length;
-		while (num < length)
-		{
-			GameObject gameObject = array[num];
-			gameObject.SetActive(false);
-			num++;
-		}
+		foreach (GameObject help_page in help_all)
+			help_page.SetActive(false);
 	}
 	
 	public virtual void Main()

@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using Prime31;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public partial class iab_con : MonoBehaviour
@@ -57,7 +54,7 @@ public partial class iab_con : MonoBehaviour
 	public virtual void ui_do_iap(int id)
 	{
 		iab_buy(iab_id[id]);
-		print(RuntimeServices.op_Addition("buy:", iab_id[id]));
+		print("buy:" + iab_id[id]);
 	}
 	
 	public virtual void iab_buy(string id)
@@ -74,15 +71,10 @@ public partial class iab_con : MonoBehaviour
 	
 	public virtual void iab_paid_list_com(ArrayList list)
 	{
-		object current;
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list);
-		while (enumerator.MoveNext())
+		foreach (object current in list)
 		{
-			current = enumerator.Current;
 			paid_iab.Add(current.ToString());
-			UnityRuntimeServices.Update(enumerator, current);
 			GoogleIAB.consumeProduct(current.ToString());
-			UnityRuntimeServices.Update(enumerator, current);
 		}
 	}
 	

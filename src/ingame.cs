@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using Prime31;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class ingame : MonoBehaviour
@@ -93,7 +90,7 @@ public class ingame : MonoBehaviour
 		{
 			killed = 0;
 			ship_born.born_ai(cur_stage, cur_mission);
-			ai_count = Extensions.get_length(ship_born.ai_ship_id);
+			ai_count = ship_born.ai_ship_id.Length;
 			first_wave = ship_born.first_wave;
 			refresh_ui();
 			button_all.SetActive(true);
@@ -152,7 +149,7 @@ public class ingame : MonoBehaviour
 	
 	public virtual void refresh_ui()
 	{
-		mission_uilabel.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(killed.ToString(), " / "), ai_count);
+		mission_uilabel.text = killed + " / " + ai_count;
 	}
 	
 	public virtual void mission_complete()
@@ -184,11 +181,11 @@ public class ingame : MonoBehaviour
 		final_score_bar_tween.PlayForward();
 		if (type_in == 0)
 		{
-			AudioSource.PlayClipAtPoint(win_audio, Vector3.zero, (float) (1 - PlayerPrefs.GetInt("music")));
+			AudioSource.PlayClipAtPoint(win_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("music"));
 		}
 		else if (type_in == 1)
 		{
-			AudioSource.PlayClipAtPoint(lose_audio, Vector3.zero, (float) (1 - PlayerPrefs.GetInt("music")));
+			AudioSource.PlayClipAtPoint(lose_audio, Vector3.zero, 1 - PlayerPrefs.GetInt("music"));
 		}
 		yield return new WaitForSeconds(1.5f);
 		report.SetActive(true);
@@ -228,43 +225,42 @@ public class ingame : MonoBehaviour
 	
 	public virtual int rewards_count(int type_in)
 	{
-		int num = default(int);
+		int reward = 0;
 		if (type_in == 0)
 		{
-			num = cur_stage * 1800 + cur_mission * 150 + 800;
+			reward = cur_stage * 1800 + cur_mission * 150 + 800;
 			if (cur_mission == 6)
 			{
-				num = (int) ((float) num * 1.5f);
+				reward = (int) (reward * 1.5f);
 			}
 			else if (cur_mission == 12)
 			{
-				num *= 2;
+				reward *= 2;
 			}
 		}
 		else if (type_in == 1)
 		{
-			num = 50 + cur_stage * 100;
+			reward = 50 + cur_stage * 100;
 		}
 		if (PlayerPrefs.GetInt("mission") >= cur_stage * 12 + cur_mission)
 		{
-			num = 50 + cur_stage * 100;
+			reward = 50 + cur_stage * 100;
 		}
-		string key = "money";
-		int num2 = PlayerPrefs.GetInt("money");
+		int money = PlayerPrefs.GetInt("money");
 		Debug.Log("+++ GameEnd !!!");
-		Adunion4Unity.score = num;
+		Adunion4Unity.score = reward;
 		Adunion4Unity.Instance.ShowEndIcon();
-		PlayerPrefs.SetInt(key, num2 + num);
+		PlayerPrefs.SetInt("money", money + reward);
 		if (type_in == 0 && (cur_stage * 12 + cur_mission > PlayerPrefs.GetInt("mission")))
 		{
 			PlayerPrefs.SetInt("mission", cur_stage * 12 + cur_mission);
 		}
-		return num;
+		return reward;
 	}
 	
 	public virtual void ui_report_sound()
 	{
-		AudioSource.PlayClipAtPoint(report_sound, Vector3.zero, (float) (1 - PlayerPrefs.GetInt("sound")));
+		AudioSource.PlayClipAtPoint(report_sound, Vector3.zero, 1 - PlayerPrefs.GetInt("sound"));
 	}
 	
 	public virtual void checkad()
@@ -332,7 +328,7 @@ public class ingame : MonoBehaviour
 	
 	public virtual void Main()
 	{
-		InvokeRepeating("ad_new", (float) 40, (float) 40);
+		InvokeRepeating("ad_new", 40, 40);
 	}
 	
 	public void VideoCallback_End()

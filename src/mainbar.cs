@@ -242,10 +242,10 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void ui_upgrade_speed () {
-		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "speed"))+1)) {
-			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "speed"))+1)+1));
-			print((PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "speed"))+1)));
-			PlayerPrefs.SetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "speed"), PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "speed"))+1);
+		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "speed")+1)) {
+			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "speed")+1)+1));
+			print((PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "speed")+1)));
+			PlayerPrefs.SetInt("shiplv" + ship_id + "speed", PlayerPrefs.GetInt("shiplv" + ship_id + "speed")+1);
 			refresh_ship();
 		} else {
 			AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1-PlayerPrefs.GetInt("sound"));
@@ -254,9 +254,9 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void ui_upgrade_armor () {
-		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "armor"))+1)) {
-			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "armor"))+1)+1));
-			PlayerPrefs.SetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "armor"), PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "armor"))+1);
+		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "armor")+1)) {
+			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "armor")+1)+1));
+			PlayerPrefs.SetInt("shiplv" + ship_id + "armor", PlayerPrefs.GetInt("shiplv" + ship_id + "armor")+1);
 			refresh_ship();
 		} else {
 			AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1-PlayerPrefs.GetInt("sound"));
@@ -265,9 +265,9 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void ui_upgrade_damage () {
-		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "damage"))+1)) {
-			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "damage"))+1)+1));
-			PlayerPrefs.SetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "damage"), PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "damage"))+1);
+		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "damage")+1)) {
+			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "damage")+1)+1));
+			PlayerPrefs.SetInt("shiplv" + ship_id + "damage", PlayerPrefs.GetInt("shiplv" + ship_id + "damage")+1);
 			refresh_ship();
 		} else {
 			AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1-PlayerPrefs.GetInt("sound"));
@@ -276,9 +276,9 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void ui_upgrade_reload () {
-		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "reload"))+1)) {
-			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "reload"))+1)+1));
-			PlayerPrefs.SetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "reload"), PlayerPrefs.GetInt(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("shiplv", ship_id.ToString()), "reload"))+1);
+		if (PlayerPrefs.GetInt("money") >= ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "reload")+1)) {
+			PlayerPrefs.SetInt("money", (int)(PlayerPrefs.GetInt("money")-ship_data.dx[ship_id].ship_price*0.075f*(PlayerPrefs.GetInt("shiplv" + ship_id + "reload")+1)+1));
+			PlayerPrefs.SetInt("shiplv" + ship_id + "reload", PlayerPrefs.GetInt("shiplv" + ship_id + "reload")+1);
 			refresh_ship();
 		} else {
 			AudioSource.PlayClipAtPoint(no_audio, Vector3.zero, 1-PlayerPrefs.GetInt("sound"));
@@ -354,7 +354,7 @@ public partial class mainbar : MonoBehaviour {
 	}
 
 	public virtual void refresh_mission () {
-		mission_stage_uilabel.text = Boo.Lang.Runtime.RuntimeServices.op_Addition("STAGE 0",(stage+1).ToString());
+		mission_stage_uilabel.text = "STAGE 0" + (stage+1);
 		for (int i = 0; i < 12; i++) {
 			if (PlayerPrefs.GetInt("mission") >= i+stage*12+1)
 				mission_complete[i].SetActive(true);
@@ -369,7 +369,7 @@ public partial class mainbar : MonoBehaviour {
 			float x = 0;
 			x = Mathf.Clamp(PlayerPrefs.GetInt("mission")-12*i, 0, 12);
 			x = x/12*100;
-			stage_complete[i].text = Boo.Lang.Runtime.RuntimeServices.op_Addition(x.ToString("f2")," %");
+			stage_complete[i].text = x.ToString("f2") + " %";
 		}
 	}
 

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class sheild_con : MonoBehaviour
@@ -18,10 +16,10 @@ public class sheild_con : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		sheild_obj.transform.RotateAround(transform.position, Vector3.up, (float) 20 * Time.deltaTime);
-		float num = Mathf.Cos(Time.time) * 0.5f + 0.5f;
+		sheild_obj.transform.RotateAround(transform.position, Vector3.up, 20 * Time.deltaTime);
+		float height = Mathf.Cos(Time.time) * 0.5f + 0.5f;
 		Vector3 position = sheild_obj.transform.position;
-		position.y = num;
+		position.y = height;
 		sheild_obj.transform.position = position;
 	}
 	

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using UnityScript.Lang;
 
 [Serializable]
 public class ship_con : MonoBehaviour

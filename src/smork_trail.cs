@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 using Random = UnityEngine.Random;
 
 [Serializable]
@@ -18,12 +16,12 @@ public class smork_trail : MonoBehaviour
 	public virtual void Start()
 	{
 		GetComponent<Rigidbody>().drag = Random.Range(0f, 1f);
-		trailRenderer.endWidth = 0.5f + Random.value * 1;
+		trailRenderer.endWidth = 0.5f + Random.value;
 		trailRenderer.startWidth = 0.1f + Random.value * 0.1f;
 		trailRenderer.time = 0.3f + Random.value;
 		GetComponent<Rigidbody>().useGravity = true;
 		trailRenderer.enabled = true;
-		GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(0f - force, force), Random.Range((float) 0, force), Random.Range(0f - force, force)) * (0.5f + Random.value));
+		GetComponent<Rigidbody>().AddForce(new Vector3(Random.Range(-force, force), Random.Range(0, force), Random.Range(-force, force)) * (0.5f + Random.value));
 		Destroy(gameObject, trailRenderer.endWidth + 2);
 	}
 	
