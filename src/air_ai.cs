@@ -89,9 +89,9 @@ public class air_ai : MonoBehaviour {
             {
                 action = 3;
                 var x = transform.localEulerAngles.x - Time.deltaTime * 90;
-                var y = transform.localEulerAngles;
-                y.x = x;
-                transform.localEulerAngles = y;
+                var angles = transform.localEulerAngles;
+                angles.x = x;
+                transform.localEulerAngles = angles;
             }
             // do_fire starts every frame while fire holds; its own 0.2 s check limits the actual
             // shots.
@@ -114,16 +114,16 @@ public class air_ai : MonoBehaviour {
             if (transform.position.y > -10)
             {
                 var x = transform.eulerAngles.x + Time.deltaTime * 30;
-                var y = transform.eulerAngles;
-                y.x = x;
-                transform.eulerAngles = y;
+                var angles = transform.eulerAngles;
+                angles.x = x;
+                transform.eulerAngles = angles;
                 var z = transform.localEulerAngles.z + Time.deltaTime * 600;
-                var y_2 = transform.localEulerAngles;
-                y_2.z = z;
-                transform.localEulerAngles = y_2;
-                var y_3 = transform.position.y - Time.deltaTime;
+                var local_angles = transform.localEulerAngles;
+                local_angles.z = z;
+                transform.localEulerAngles = local_angles;
+                var y = transform.position.y - Time.deltaTime;
                 var position = transform.position;
-                position.y = y_3;
+                position.y = y;
                 transform.position = position;
 
                 transform.Translate(transform.forward * Time.deltaTime * speed, Space.World);

@@ -17,8 +17,8 @@ public class hp_con : MonoBehaviour
         cur_hp = max_hp;
         ai_con = (ai_con)gameObject.GetComponent("ai_con");
         ship_con = (ship_con)gameObject.GetComponent("ship_con");
-        var do_obj = GameObject.FindWithTag("explo");
-        if(do_obj)explosion_manager = (explosion_manager)do_obj.GetComponent("explosion_manager");
+        var go_explo = GameObject.FindWithTag("explo");
+        if(go_explo)explosion_manager = (explosion_manager)go_explo.GetComponent("explosion_manager");
     }
     
     public void Update ()
@@ -82,11 +82,11 @@ public class hp_con : MonoBehaviour
     public void  OnTriggerEnter ( Collider other  )
     {
         if (other.gameObject.layer != gameObject.layer){
-            var do_obj_1 = (paodan_con)other.GetComponent("paodan_con");
+            var paodan_con = (paodan_con)other.GetComponent("paodan_con");
             // Only shells from a different layer (player 8, enemy 9) deal damage, so a fleet never
             // hits itself.
-            if (do_obj_1 && do_obj_1.gameObject.layer != gameObject.layer){
-                var damage_in = do_obj_1.damage;
+            if (paodan_con && paodan_con.gameObject.layer != gameObject.layer){
+                var damage_in = paodan_con.damage;
                 if (cur_hp > 0 && ! ship_con.in_sheild){
                     GetDamage(damage_in);
                     explosion_manager.do_explosion_small(( other.transform.position + transform.position )/2);

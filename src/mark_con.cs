@@ -68,9 +68,7 @@ public class mark_con : MonoBehaviour
 
   public virtual void Update()
   {
-    int markIndex;
-    markIndex = default(int);
-    markIndex = 0;
+    int markIndex = 0;
     // The boss marker is parked first each frame and only moved again if a ship with a non-unit x
     // scale is in view.
     boss_mark.transform.localPosition = Vector3.zero;
@@ -78,8 +76,7 @@ public class mark_con : MonoBehaviour
     // its last position.
     if (all_ship == null || all_air == null)
       return;
-    int shipIndex;
-    shipIndex = default(int);
+    int shipIndex = 0;
     // markIndex never advances, so this pass only ever moves the first marker; the slot loop below
     // sets every marker by its ship index.
     for (; shipIndex < all_ship.Length; shipIndex++)
@@ -101,8 +98,7 @@ public class mark_con : MonoBehaviour
         }
       }
 
-    int markSlot;
-    markSlot = default(int);
+    int markSlot = 0;
     for (; markSlot < enemy_mark_all.Length; markSlot++)
       if (markSlot < all_ship.Length)
         if (all_ship[markSlot] && all_ship[markSlot].layer == 9)

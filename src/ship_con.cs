@@ -120,7 +120,6 @@ public class ship_con : MonoBehaviour
 
 						if (paotai_root)
 							{
-								int Index = 0;
 								foreach (GameObject paotai in paotai_all)
 									{
 										// During a salvo the turrets hold the direction captured
@@ -129,7 +128,6 @@ public class ship_con : MonoBehaviour
 										paotai.transform.forward = Vector3.Lerp(paotai.transform.forward,
 											cam_dir,
 											Time.deltaTime*15);
-										Index++;
 									}
 							}
 
@@ -143,9 +141,9 @@ public class ship_con : MonoBehaviour
 					{
 						// Flattening forward keeps the hull level after the Lerp or a turret swing
 						// tilts it.
-						var sss = transform.forward;
-						sss.y = 0;
-						transform.forward = sss;
+						var flat_forward = transform.forward;
+						flat_forward.y = 0;
+						transform.forward = flat_forward;
 						// The ship bobs around -0.05. With the default 0.06 it moves between -0.11
 						// and 0.01.
 						var newy = Mathf.Sin(Time.time*ship_float_speed)*ship_float - 0.05f;
