@@ -65,7 +65,7 @@ public class lduniad : MonoBehaviour {
     [System.NonSerialized]
     static public Texture2D[] tex_cache;
     [System.NonSerialized]
-    static public bool not_first_lunch;
+    static public bool not_first_launch;
     // Use this for initialization
     public virtual void Start () {
 		Adunion4Unity.Instance.ShowFirstIcon();
@@ -75,8 +75,8 @@ public class lduniad : MonoBehaviour {
         // start_time anchors the startup delay that check_show_ad measures.
         start_time = Time.time;
         showed = false;
-        if (!not_first_lunch)
-            StartCoroutine(mark_lunch());
+        if (!not_first_launch)
+            StartCoroutine(mark_launch());
         uicamera = FindObjectOfType<UICamera>();
 
         ad_tex = null;
@@ -125,14 +125,14 @@ public class lduniad : MonoBehaviour {
     /// After six seconds this marks the session as past its first launch; because the flag is
     /// static, later scenes use the shorter 3 s delay.
     /// </summary>
-    public virtual IEnumerator mark_lunch()
+    public virtual IEnumerator mark_launch()
     {
     	yield return new WaitForSeconds(6);
-    	not_first_lunch = true;
+    	not_first_launch = true;
     }
     
     /// <summary>
-    /// Gates run in order: startup delay (6 s before mark_lunch finishes, 3 s after), then the
+    /// Gates run in order: startup delay (6 s before mark_launch finishes, 3 s after), then the
     /// time_space gap or no show yet, then an unshown, loaded texture. Example: with time_space 120
     /// and a last show at 50 s, the next show comes no earlier than 170 s; with no list yet the gap
     /// defaults to 200 s.
@@ -141,8 +141,8 @@ public class lduniad : MonoBehaviour {
     {
         var show_space = 200.0f;
         if (ad_info_cache != null)show_space = ad_info_cache.time_space;
-        if(((Time.time - start_time > 3)&&not_first_lunch)  //区分出来是否第一次出现
-            ||(!not_first_lunch && (Time.time - start_time > 6))
+        if(((Time.time - start_time > 3)&&not_first_launch)  //区分出来是否第一次出现
+            ||(!not_first_launch && (Time.time - start_time > 6))
         )
         {
 	        if (Time.time - last_show_time > show_space || last_show_time == 0)

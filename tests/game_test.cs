@@ -24,7 +24,7 @@ public abstract class game_test : IDisposable
         lduniad.ad_info_cache = null;
         lduniad.showed_ad_id = null;
         lduniad.last_show_time = 0;
-        lduniad.not_first_lunch = false;
+        lduniad.not_first_launch = false;
     }
 
     /// <summary>Starts the host at logo on prefs of "key type value" lines (without any, on the
